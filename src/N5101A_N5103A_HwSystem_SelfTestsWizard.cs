@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Agilent.BasebandStudio.HwSystem;
 using Agilent.BasebandStudio.N5103.HardwareSystem;
-using Agilent.BasebandStudio.N5120.Internal.Hardware;
 
 namespace Agilent.BasebandStudio.N5103.HardwareSystem
 {

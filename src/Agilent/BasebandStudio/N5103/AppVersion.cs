@@ -1,5 +1,7 @@
 using System;
 
+[assembly: System.Reflection.AssemblyVersion(Agilent.BasebandStudio.N5103.AppVersion.Version)]
+
 namespace Agilent.BasebandStudio.N5103
 {
 	/// <summary>
