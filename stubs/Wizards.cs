@@ -108,7 +108,7 @@ namespace Agilent.BasebandStudio.HwSystem
         {
             footerLabel = new Label();
             footerLabel.Bounds = new Rectangle(8, 250, 436, 32);
-            verifyTabPage = new TabPage("Verify hardware system " + hwSystem.Name);
+            verifyTabPage = new TabPage("Verify hardware system");
             verifyTabPage.Controls.Add(footerLabel);
             tabControl.TabPages.Add(verifyTabPage);
         }
