@@ -36,7 +36,7 @@ static class Program
         if (!valid)
         {
             Console.Error.WriteLine("usage: Example.exe " + string.Join("|", Jobs) + " [--system FILE]"
-                + " [--fault n5101a|n5103a|auxio|serdes|dram|flash]... [--sfp1 FILE] [--sfp2 FILE]");
+                + " [--fault n5101a|n5103a|auxio|serdes|sync|stream|dram|flash]... [--sfp1 FILE] [--sfp2 FILE]");
             return 2;
         }
         string job = args[0];

@@ -123,7 +123,10 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
             // DDSS Direct Mode, each step is 343.52 Hz
             if (!SelfTestRefClk.setupCpriRefClk(0x6000))  // 24.576 * 1024 = 25165.824  [x6000]
+            {
+                N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0x0);   //reset for normal operation
                 return false;
+            }
 
             // Waits for the reference clock to settle before the loopback parts begin.
             System.Threading.Thread.Sleep(500);
@@ -140,19 +143,25 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             // The 16-bit part writes to 0xE5 and reads from 0xE7 with no shift.
             bool testResult = DoDCTests("AUX I/O Loopback", AuxIO_ModeControlAddress, 0xE5, 0xE7, DC16BitWalkingOnesVals, DC16BitWalkingZerosVals, 0);
             if (testResult == false)
+            {
+                N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0x0);   //reset for normal operation
                 return false;
+            }
 
             // The 6-bit part writes to 0xE6 and reads from 0xE8 with a shift of 1, so bit 0 of the
             // readback is ignored.
             testResult = DoDCTests("AUX I/O Loopback", AuxIO_ModeControlAddress, 0xE6, 0xE8, DC6BitWalkingOnesVals, DC6BitWalkingZerosVals, 1);
             if (testResult == false)
+            {
+                N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0x0);   //reset for normal operation
                 return false;
+            }
 
             // reset for normal operation
             N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0x0);   //reset for normal operation
 
             // This point is reached only when both parts passed, so the result is always true
-            // here; on an early failure register 0x11 is not restored.
+            // here; an early failure restores register 0x11 before it returns.
             return testResult;
         }
 

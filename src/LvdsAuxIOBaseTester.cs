@@ -49,7 +49,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
         /// <summary>
         /// Resets and then starts the AC test, polling the status register until it reports done or
-        /// the poll budget runs out.
+        /// the poll budget runs out; it passes only when done with no failure bits set.
         /// </summary>
         protected bool DoACTest(string baseTestName, UInt16 modeControlAddress, UInt16 testExecutionAddress, UInt16 statusAddress, UInt16 statusBitsAddress)
         {
@@ -72,7 +72,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             {
                 // get failure bits
                 UInt64 statusBits = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(statusBitsAddress);
-                testresult = true;
+                testresult = (statusBits == 0);
             }
             else
                 testresult = false;

@@ -184,6 +184,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 				SelfTestResultsForm selfTestResultsForm = new SelfTestResultsForm();
 				selfTestResultsForm.SelfTestsEngine = m_selfTestsEngine;
 				selfTestResultsForm.ShowDialog();
+				selfTestResultsForm.Dispose();
 			}
 		}
 	}

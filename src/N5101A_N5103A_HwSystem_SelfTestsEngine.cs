@@ -88,14 +88,13 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             Image image = null;
             Assembly assembly = this.GetType().Assembly;
             string strImageResourcePath = this.GetSelfTestsSetupDiagram();
-            using (Stream iStream = assembly.GetManifestResourceStream(strImageResourcePath))
+            // The image reads from its stream for as long as it lives, so the stream stays open.
+            Stream iStream = assembly.GetManifestResourceStream(strImageResourcePath);
+            try
             {
-                try
-                {
-                    image = Image.FromStream(iStream);
-                }
-                catch { }
+                image = Image.FromStream(iStream);
             }
+            catch { }
             return image;
         } //end  GetSelfTestsSetupDiagramImage 
         #endregion
@@ -385,7 +384,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             _session.AppSignal3ToU2 = false;
         }
 
-        private static void LoadCpriImage()
+        private static void LoadCpriImage(bool retried = false)
         {
             // Pull in the CPRI bits embedded in this .exe file...
             Assembly thisExe;
@@ -405,13 +404,19 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 fileLength = file.Length;
             }
 
-            StreamingBuffer cpriImage = _session.AllocStreamingBuffer(unchecked((int)fileLength));
-            // The padding bytes beyond the file length are not read from the stream.
-            file.Read(cpriImage.Bytes, cpriImage.Offset, unchecked((int)fileLength));
-
-            if (file != null)
+            StreamingBuffer cpriImage;
+            try
             {
-                file.Close();
+                cpriImage = _session.AllocStreamingBuffer(unchecked((int)fileLength));
+                // The padding bytes beyond the file length are not read from the stream.
+                file.Read(cpriImage.Bytes, cpriImage.Offset, unchecked((int)fileLength));
+            }
+            finally
+            {
+                if (file != null)
+                {
+                    file.Close();
+                }
             }
 
             Thread.Sleep(10);
@@ -454,9 +459,11 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 U2RegWrite(34438, unchecked((UInt16)0));
                 U2RegWrite(34438, unchecked((UInt16)4));
                 U2RegWrite(17, unchecked((UInt16)0));
-                // A timeout cancels the stream, rolls back the registers and retries with no retry
-                // limit, so a card that never completes recurses until the stack overflows.
-                LoadCpriImage(); // load again
+                // A timeout cancels the stream, rolls back the registers and retries once.
+                if (!retried)
+                {
+                    LoadCpriImage(true); // load again
+                }
                 return; // Try one more time to see if we can load in CPRI mode for just MTA testing...
             }
 
@@ -479,8 +486,14 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             System.IO.Stream file01 = thisExe.GetManifestResourceStream("Agilent.BasebandStudio.N5103.HardwareSystem.U2_cpri_mta.bit");
             // The configuration image must load before the gasket reset and the strobe on signal
             // 2; LoadCpriImage streams into the configured U2.
-            _session.ConfigureU2(file01, unchecked((int)file01.Length));
-            file01.Close();
+            try
+            {
+                _session.ConfigureU2(file01, unchecked((int)file01.Length));
+            }
+            finally
+            {
+                file01.Close();
+            }
 
             ResetGasket();
 

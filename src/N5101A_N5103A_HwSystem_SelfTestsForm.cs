@@ -40,13 +40,15 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             System.IO.Stream file;
             foreach (string resourceName in resources)
             {
-                // Takes the last resource whose name ends in App.ico; the streams are not closed.
+                // Takes the last resource whose name ends in App.ico; the icon reads its stream
+                // whole, so each stream is closed at once.
                 if (resourceName.EndsWith("App.ico"))
                 {
                     file = thisExe.GetManifestResourceStream(resourceName);
                     if (file != null)
                     {
                         this.Icon = new System.Drawing.Icon(file);
+                        file.Close();
                     }//end if file not null
                 }//end if found the correct item
             }// end foreach resource...
@@ -228,6 +230,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 			{
 				Form wizard = new WizardMainForm(m_hwSystem.TroubleshootingWizard);
 				wizard.ShowDialog();
+				wizard.Dispose();
 			}
 		}
 	}

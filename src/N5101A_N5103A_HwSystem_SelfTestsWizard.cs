@@ -150,6 +150,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 // result.
                 WizardMainForm tw = new WizardMainForm(this.m_hwSystem.TroubleshootingWizard);
                 DialogResult drt = tw.ShowDialog();
+                tw.Dispose();
                 // Pass the troubleshooting result on to the hosting form
                 base.OnSetDialogResult(drt);
             }

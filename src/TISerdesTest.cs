@@ -234,10 +234,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             }
             else
             {
-                if (ErrorCount1 != 0)
-                {
-                    return false;
-                }
+                return false;
             }
         	//Clean up by disabling the drive
             N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(PRBSEnableControl, 0);

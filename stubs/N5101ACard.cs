@@ -23,6 +23,8 @@ namespace Agilent.BasebandStudio.N5101A
             N5103AFitted = true;
             AuxioConnected = true;
             SerdesWorks = true;
+            SerdesKeepsSync = true;
+            StreamsComplete = true;
         }
 
         public string Name { get; private set; }
@@ -30,11 +32,13 @@ namespace Agilent.BasebandStudio.N5101A
         public bool N5103AFitted { get; internal set; }
         public bool AuxioConnected { get; internal set; }
         public bool SerdesWorks { get; internal set; }
+        public bool SerdesKeepsSync { get; internal set; }
+        public bool StreamsComplete { get; internal set; }
         public DramSize Dram { get; private set; }
         public bool FlashUpdateNeeded { get; internal set; }
         public bool Led { get; internal set; }
 
-        /// <summary>Puts the card in a faulty state: n5101a, n5103a, auxio, serdes, dram or flash.</summary>
+        /// <summary>Puts the card in a faulty state: n5101a, n5103a, auxio, serdes, sync, stream, dram or flash.</summary>
         public void SetFault(string fault)
         {
             switch (fault)
@@ -43,6 +47,8 @@ namespace Agilent.BasebandStudio.N5101A
                 case "n5103a": N5103AFitted = false; break;
                 case "auxio": AuxioConnected = false; break;
                 case "serdes": SerdesWorks = false; break;
+                case "sync": SerdesKeepsSync = false; break;
+                case "stream": StreamsComplete = false; break;
                 case "dram": Dram = DramSize.Dimm_1GB_Bank0_1GB_Bank1_1GB_Bank2_1GB_Bank3; break;
                 case "flash": FlashUpdateNeeded = true; break;
                 default: throw new ArgumentException("No such fault: " + fault);
@@ -77,7 +83,7 @@ namespace Agilent.BasebandStudio.N5101A
                 case 0xE7: return AuxioConnected ? Stored(0xE5) : 0;
                 case 0xE8: return AuxioConnected ? Stored(0xE6) : 0;
                 case 207: return SerdesWorks ? Stored(205) : 0;
-                case 195: return SerdesWorks ? Stored(197) & 1 : 0;
+                case 195: return SerdesWorks && (SerdesKeepsSync || Stored(200) == 0) ? Stored(197) & 1 : 0;
                 case 201: return SerdesWorks ? 1UL : 0;
                 case 202: return SerdesWorks ? 0x3FFUL : 0;
                 case 222: return SerdesWorks ? 0x2080UL : 0;
@@ -145,7 +151,7 @@ namespace Agilent.BasebandStudio.N5101A
 
         public IAsyncResult BeginStreamToU2(StreamingBuffer buffer, int offset, int length, AsyncCallback callback)
         {
-            return Completed(true, callback);
+            return m_card.StreamsComplete ? Completed(true, callback) : new TaskCompletionSource<bool>().Task;
         }
 
         public void EndStreamToU2(IAsyncResult result)

@@ -1,3 +1,5 @@
+using System;
+using System.Threading.Tasks;
 using Xunit;
 
 public class ConnectionTests
@@ -28,5 +30,13 @@ public class ConnectionTests
 
         Assert.False(system.TestN5103AConnection());
         Assert.True(system.TestN5103AConnectionNoDramTest());
+    }
+
+    [Fact]
+    public void AnImageStreamThatNeverCompletesIsRetriedOnceAndTheCheckEnds()
+    {
+        var system = Simulated.System("stream");
+
+        Assert.True(Task.Run(() => system.TestN5103AConnectionNoDramTest()).Wait(TimeSpan.FromSeconds(30)));
     }
 }

@@ -66,8 +66,8 @@ public class DetailsTests
         Assert.Equal("N/A", Value(bag, "4. SFP1 Details", "Transceiver, SONET Compliance Codes"));
         Assert.Equal("Vendor specific", Value(bag, "5. SFP2 Details", "Identifier "));
         Assert.Equal("Reserved", Value(bag, "5. SFP2 Details", "Connector "));
-        Assert.Equal("OC 48, long reach; OC 48, short reach; OC12, single mode long reach", Value(bag, "5. SFP2 Details", "Transceiver, SONET Compliance Codes"));
-        Assert.Equal("intermediate distance ; long distance", Value(bag, "5. SFP2 Details", "Transceiver, Fibre Channel link length"));
+        Assert.Equal("OC 48, long reach; OC 48, short reach; OC12, single mode long reach", Value(bag, "5. SFP2 Details", "Transceiver, SONET Compliance Codes "));
+        Assert.Equal("intermediate distance ; long distance", Value(bag, "5. SFP2 Details", "Transceiver, Fibre Channel link length "));
     }
 
     [Fact]

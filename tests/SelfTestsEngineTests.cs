@@ -10,6 +10,7 @@ public class SelfTestsEngineTests
     {
         Assert.True(((N5101A_HwSystem_SelfTestsEngine)Simulated.System().GetSelfTestsEngine()).RunSelfTests());
         Assert.False(((N5101A_HwSystem_SelfTestsEngine)Simulated.System("serdes").GetSelfTestsEngine()).RunSelfTests());
+        Assert.False(((N5101A_HwSystem_SelfTestsEngine)Simulated.System("sync").GetSelfTestsEngine()).RunSelfTests());
     }
 
     [Theory]
