@@ -127,12 +127,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         #region Publicly available List of things to call to test the N5103
         public override bool RunSelfTests()
         {
-            bool testResult = false;
-            
-            testResult = RunN5103ASerdesTest(this.N5101A);
-
-            return testResult;
-            
+            return RunN5103ASerdesTest(this.N5101A);
         }
 
         public override void EndTroubleshootingTests()
@@ -209,10 +204,8 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
         public override string GetTestRepeatInstruction(int testNumber)
         {
-            string repeatInstruction  = "";
-
             // Callers rely on a non-null string, so return empty rather than null.
-            return repeatInstruction;            //should not b null!!!
+            return "";
         }//end GetTestRepeatInstruction
 
         public override bool RunTest(int testNumber)
@@ -265,10 +258,10 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 return causeOfFailure;
             }//end if result not 5
 
-            HgPassed = testResults[1];
-            EnigmaPassed = testResults[2];
-            AuxIoPassed = testResults[3];
-            SerdesPassed = testResults[4];
+            HgPassed = testResults[HgConfiguration_Test];
+            EnigmaPassed = testResults[EnigmaConfiguration_Test];
+            AuxIoPassed = testResults[Auxio_Test];
+            SerdesPassed = testResults[Serdes_Test];
 
             // Order matters: an N5101A failure explains everything else, and an N5103A failure
             // with both loopbacks passing blames the card rather than the cabling.
@@ -310,12 +303,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
         public bool TestN5101AConnection(N5101AResource n5101A)
 		{
-            bool testResult = false;
-
-            testResult = _hwSystem.TestN5101AConnection();
-
-            return testResult;
-            
+            return _hwSystem.TestN5101AConnection();
         }//end TestN5101AConnection
 
 		/// <summary>
@@ -387,17 +375,16 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         private static void LoadCpriImage(bool retried = false)
         {
             // Pull in the CPRI bits embedded in this .exe file...
-            Assembly thisExe;
-            thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+            Assembly thisExe = Assembly.GetExecutingAssembly();
             System.IO.Stream file = thisExe.GetManifestResourceStream("Agilent.BasebandStudio.N5103.HardwareSystem.cpri_mta.bit");
             long fileLength;
             ulong pad;
             // Rounds the buffer up to a multiple of 8 bytes; a length of 13 gives pad 3 and a
             // buffer of 16, and a length of 16 gives pad 8, which is dropped.
-            pad = (8 - (unchecked((ulong)file.Length) % 8));
+            pad = (8 - ((ulong)file.Length % 8));
             if (pad < 8)
             {
-                fileLength = file.Length + unchecked((int)pad);
+                fileLength = file.Length + (int)pad;
             }
             else
             {
@@ -407,9 +394,9 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             StreamingBuffer cpriImage;
             try
             {
-                cpriImage = _session.AllocStreamingBuffer(unchecked((int)fileLength));
+                cpriImage = _session.AllocStreamingBuffer((int)fileLength);
                 // The padding bytes beyond the file length are not read from the stream.
-                file.Read(cpriImage.Bytes, cpriImage.Offset, unchecked((int)fileLength));
+                file.Read(cpriImage.Bytes, cpriImage.Offset, (int)fileLength);
             }
             finally
             {
@@ -424,7 +411,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             // Next...we will load the MTA image
 
             // Bring the Enigma into CPRI mode (should technically be in Cpri configured after MTA?)
-            U2RegWrite(17, unchecked((UInt16)1));
+            U2RegWrite(17, 1);
             UInt64 resetGasket = 2;
             U2RegWrite(34438, resetGasket); //this seems to be dubious,  this is the ctrl_pin3 register...
             resetGasket = 0;
@@ -454,11 +441,11 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             else
             {
                 _session.CancelStreamToU2(iasr);
-                U2RegWrite(16, unchecked((UInt16)0));
-                U2RegWrite(34695, unchecked((UInt16)0));
-                U2RegWrite(34438, unchecked((UInt16)0));
-                U2RegWrite(34438, unchecked((UInt16)4));
-                U2RegWrite(17, unchecked((UInt16)0));
+                U2RegWrite(16, 0);
+                U2RegWrite(34695, 0);
+                U2RegWrite(34438, 0);
+                U2RegWrite(34438, 4);
+                U2RegWrite(17, 0);
                 // A timeout cancels the stream, rolls back the registers and retries once.
                 if (!retried)
                 {
@@ -471,24 +458,23 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             Thread.Sleep(10);
             // Rollback mirrors the setup writes in reverse so the registers end where the retry
             // path leaves them.
-            U2RegWrite(16, unchecked((UInt16)0));
-            U2RegWrite(34695, unchecked((UInt16)0));
-            U2RegWrite(34438, unchecked((UInt16)0));
-            U2RegWrite(34438, unchecked((UInt16)4));
-            U2RegWrite(17, unchecked((UInt16)0));
+            U2RegWrite(16, 0);
+            U2RegWrite(34695, 0);
+            U2RegWrite(34438, 0);
+            U2RegWrite(34438, 4);
+            U2RegWrite(17, 0);
         }//end LoadCpriImage
 
         private static void ConfigureLoopbackImages()
         {
-            Assembly thisExe;
-            thisExe = System.Reflection.Assembly.GetExecutingAssembly();
+            Assembly thisExe = Assembly.GetExecutingAssembly();
 
             System.IO.Stream file01 = thisExe.GetManifestResourceStream("Agilent.BasebandStudio.N5103.HardwareSystem.U2_cpri_mta.bit");
             // The configuration image must load before the gasket reset and the strobe on signal
             // 2; LoadCpriImage streams into the configured U2.
             try
             {
-                _session.ConfigureU2(file01, unchecked((int)file01.Length));
+                _session.ConfigureU2(file01, (int)file01.Length);
             }
             finally
             {
@@ -613,7 +599,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
                 ConfigureLoopbackImages();
                 // perform the CPRI self test to ensure the FPGA loaded
-                testResult = CrpiSelfTestN5103Loaded();
+                testResult = CpriSelfTestN5103Loaded();
             }//end try
             catch (System.Exception e)
             {
@@ -634,16 +620,16 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Turns the TX framer on and off and reads back each time; the image counts as loaded only
         /// if bit 0 follows both writes.
         /// </summary>
-        private static bool CrpiSelfTestN5103Loaded()
+        private static bool CpriSelfTestN5103Loaded()
         {
             // selftest into the CPRI TX path loopback
             ulong cpriStat;
 
             // Reset Gasket
-            U2RegWrite(17, unchecked((UInt16)1));
+            U2RegWrite(17, 1);
 
             // Start TX framer
-            U2RegWrite(249, unchecked((UInt16)1));
+            U2RegWrite(249, 1);
 
             // Check the status..
             cpriStat = U2RegRead(249);
@@ -652,9 +638,9 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             {
                 return false;
             }//end if
-            U2RegWrite(249, unchecked((UInt16)0));  // TX Framer back to disabled state
+            U2RegWrite(249, 0);  // TX Framer back to disabled state
             cpriStat = U2RegRead(249);    // confirm that there are not live loopback...
-            U2RegWrite(17, unchecked((UInt16)0));   // rollback 
+            U2RegWrite(17, 0);   // rollback 
             // The second read is compared in full, so any set bit fails the check, not just bit 0.
             // If the first check fails, the early return skips the rollback write to register 17.
             if (cpriStat != 0) 
@@ -662,7 +648,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 return false;
             }//end if
             return true;
-        }//end CpriselfTestN5103Loaded
+        }//end CpriSelfTestN5103Loaded
 
 		#endregion
 	}
