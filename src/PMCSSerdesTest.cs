@@ -4,8 +4,8 @@ using System.Threading;
 namespace Agilent.BasebandStudio.N5103.HardwareSystem
 {
     /// <summary>
-    /// Performs a register sequence on the serial link chip; the test arrays and register constants
-    /// are not read by PerformTest.
+    /// Performs a register sequence on the serial link chip; the test arrays are not read by
+    /// PerformTest.
     /// </summary>
     class PMCSSerdesTest
     {
@@ -43,11 +43,11 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
 
             // These setup writes come before the reference clock setup; the order is kept as
             // written.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x11, 0x01);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x8686, 0x06);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x8686, 0x04);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0x01);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x8686, 0x06);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x8686, 0x04);
 
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xcb, 0x0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xcb, 0x0);
 
             //power up PMC/CPRI core
             if (SelfTestRefClk.setupCpriRefClk(0x6000) == true)
@@ -56,25 +56,25 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 return testPassed;
 
             // enable PMC-Sierra PM2332 reset, disable bypass (MUX select)
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd0, 1);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ResetControl, 1);
             // wait 500 msec
             System.Threading.Thread.Sleep(500);
 
             // trigger alarm pulse
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xfb, 2);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xfb, 2);
             // Each pulse is written then cleared, with 10 ms before the next.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xfb, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xfb, 0);
             System.Threading.Thread.Sleep(10);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xfb, 4);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xfb, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xfb, 4);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xfb, 0);
             System.Threading.Thread.Sleep(10);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xdf, 0x3);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xdf, 0x3);
 
             // check interrupt for output signal alarm
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xdc, 20);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xdc, 20);
             System.Threading.Thread.Sleep(2);
             // The interrupt window is 2 ms between enabling and stopping.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xdc, 23);  //stop interrupts when done
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xdc, 23);  //stop interrupts when done
             System.Threading.Thread.Sleep(2);
             // Register 222 must read exactly 0x2080 for the alarm check to pass; any other value
             // fails.
@@ -85,15 +85,15 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 return false;
 
             // reset IO
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd0, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ResetControl, 0);
             System.Threading.Thread.Sleep(500);
 
             // manual reset of PMC-Sierra M2332 at MSM dev level
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd0, 1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xb1, 1);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ResetControl, 1);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xb1, 1);
 
             // initialize ac test register
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd9, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ACControl, 0);
 
             //need to power up core for this test
             if (SelfTestRefClk.setupCpriRefClk(0x6000) == true)
@@ -102,12 +102,12 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                 return false;
 
             // LOOPBACK TEST
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd9, 0);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xd0, 0);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0xb1, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ACControl, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ResetControl, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0xb1, 0);
             // Final writes return the registers to 0; the method returns true once the two clock
             // setups and the alarm check have passed.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x11, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x11, 0);
 
             return true;
         }

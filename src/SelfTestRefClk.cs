@@ -22,42 +22,42 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             //
             // set PLL into reset
             //
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9a, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9a, 0);
             // Each register write is followed by a 1 ms pause before the next.
             System.Threading.Thread.Sleep(1);
 
             //
             // PLL 0 prog
             //
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9b, 8392);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9b, 8392);
             System.Threading.Thread.Sleep(1);
 
             //
             // PLL 1 prog
             //
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9a, 1);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9a, 1);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9b, 2880);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9b, 2880);
             System.Threading.Thread.Sleep(1);
 
             //
             // PLL 2 prog
             //
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9a, 2);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9a, 2);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9b, 61640);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9b, 61640);
             System.Threading.Thread.Sleep(1);
 
             //
             // PLL 3 prog
             //
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9a, 3);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9a, 3);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9b, 3072);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9b, 3072);
             System.Threading.Thread.Sleep(1);
 
             // set pll 0 to ref clk
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x99, 1806);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x99, 1806);
 
             return;
 
@@ -76,29 +76,29 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             setupOldCpriPLL();
             System.Threading.Thread.Sleep(1);
 
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9c, 0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9c, 0);
 
             System.Threading.Thread.Sleep(1);
 
             // Set ATT564 to lane 0  
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9e, 0x3);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9e, 0x3);
             System.Threading.Thread.Sleep(1);
             // Registers 0x9c, 0x9e and 0x9d are written in this order for each value.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9d, 0xe024);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9d, 0xe024);
             System.Threading.Thread.Sleep(1);
 
             // Program VCO
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9c, 0x0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9c, 0x0);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9e, 0x0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9e, 0x0);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9d, 0xc8);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9d, 0xc8);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9c, 0x0);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9c, 0x0);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9e, 0x1);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9e, 0x1);
             System.Threading.Thread.Sleep(1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite((ushort)0x9d, clk);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(0x9d, clk);
 
             // let PLL lock
             System.Threading.Thread.Sleep(200);
@@ -110,7 +110,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             while ((pllstatus != 0) && (timer < 5))
             {
                 System.Threading.Thread.Sleep(1);
-                pllstatus = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead((ushort)0x98);
+                pllstatus = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(0x98);
                 pllstatus &= 1;
                 timer++;
             }

@@ -58,10 +58,10 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             //Wait a while
             System.Threading.Thread.Sleep(100);
             //Set the generator enable
-            UInt64 SerdesEnableRegister = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(198);
+            UInt64 SerdesEnableRegister = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(EnableControl);
             // Read-modify-write sets only bit 0, so other bits already in register 198 are kept.
-            SerdesEnableRegister = SerdesEnableRegister | (UInt64)(0x1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(198, SerdesEnableRegister);
+            SerdesEnableRegister = SerdesEnableRegister | 0x1;
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(EnableControl, SerdesEnableRegister);
             // Waits 500 ms after enabling the generator so it is running before the reset pulses.
             System.Threading.Thread.Sleep(500);
             //Reset the generator logic block
@@ -74,10 +74,10 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(251, 0);
             System.Threading.Thread.Sleep(10);
             //Set the start generator bit
-            UInt64 SerdesLoopRegister = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(196);
+            UInt64 SerdesLoopRegister = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(LoopEnableControl);
             // Read-modify-write sets only bit 0 of register 196 and preserves the other bits.
-            SerdesLoopRegister = SerdesLoopRegister | (UInt64)(0x1);
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(196, SerdesLoopRegister);
+            SerdesLoopRegister = SerdesLoopRegister | 0x1;
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(LoopEnableControl, SerdesLoopRegister);
             System.Threading.Thread.Sleep(10);
 
             //Set the bypass 8B10B
@@ -152,10 +152,10 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             System.Threading.Thread.Sleep(1000);
 
             //Check if the status positive is high
-            UInt64 return_val2 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(195);
+            UInt64 return_val2 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(SyncPassControl);
             // Only bit 0 of register 195 is the sync flag. A value of zero means sync was not
             // reached, and the test fails.
-            return_val2 = return_val2 & (UInt64)0x1;
+            return_val2 = return_val2 & 0x1;
             if (return_val2 == 0)
             {
                 return false;
@@ -175,7 +175,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             //Set the PRBS enable bit
             UInt64 SerdesPRBSRegister = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(PRBSEnableControl);
             // ORs bit 0 into the current contents instead of overwriting the register.
-            SerdesPRBSRegister = SerdesPRBSRegister | (UInt64)(0x1);
+            SerdesPRBSRegister = SerdesPRBSRegister | 0x1;
             N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(PRBSEnableControl, SerdesPRBSRegister);
             //Ok now set things up for AC coupling mode
             //Set the AC coupling
@@ -183,40 +183,40 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
             // Clears bit 0 to select the AC coupling mode. The 16-bit mask also drops any bits
             // above bit 15 of the value read back.
             SerdesACRegister = SerdesACRegister & 0xFFFE;
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(200, SerdesACRegister);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ACControl, SerdesACRegister);
 
             //Set the error count mask to 1
             N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(204, 1);
 
             //Set clear counter value to 1
-            SerdesACRegister = SerdesACRegister | (UInt64)(0x1);
+            SerdesACRegister = SerdesACRegister | 0x1;
             // Sets bit 0 again on the same value written just before. The 0 then 1 sequence is
             // what drives the clear counter.
-            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(200, SerdesACRegister);
+            N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegWrite(ACControl, SerdesACRegister);
         
            
             //Check if the status registers are done
             int MaxTicks = 0;
             // Polls register 201 every 10 ms, at most 100 times, which gives roughly a 1 s
             // ceiling. The loop ends early as soon as the status becomes nonzero.
-            while (MaxTicks < 100 && N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(201) == 0)
+            while (MaxTicks < 100 && N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(StatusControl) == 0)
             {
                 System.Threading.Thread.Sleep(10);
                 MaxTicks++;
             }
 
             //Should not get this far if we didnt pass yet
-            if (N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(201) == 0)
+            if (N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(StatusControl) == 0)
             {
                 return false;
             }
             
             //Read the input on the positive line to make sure it is still high
-            return_val2 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(195);
-            return_val2 = return_val2 & (UInt64)0x1;
+            return_val2 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(SyncPassControl);
+            return_val2 = return_val2 & 0x1;
 
             //Read the error count
-            UInt64 ErrorCount1 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(202);
+            UInt64 ErrorCount1 = N5101A_N5103A_HwSystem_SelfTestsEngine.U2RegRead(ErrorControl);
             // XOR with 0x3FF inverts the low 10 bits, so the counter is treated as reading all
             // ones when there are no errors. A raw 0x3FF gives 0, while a raw 0x3FE gives 1. Bits
             // above bit 9 are kept as they are.
