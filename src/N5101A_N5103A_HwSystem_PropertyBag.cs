@@ -117,11 +117,11 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                     _sfp1ExtIdentifier = _hgController.Sfp1Data.ToString();
                     _hgController.Sfp1Address = 2;
                     _sfp1Connector = this.ConnectorDecode( _hgController.Sfp1Data );
-                    this.TranceiverSonetDecode(_hgController, SfpModuleOption.SFP1);
-                    this.TranceiverFCLinkLengthDecode( _hgController, SfpModuleOption.SFP1 );
-                    this.TranceiverFCTechDecode( _hgController, SfpModuleOption.SFP1 );
-                    this.TranceiverFCMediaDecode( _hgController, SfpModuleOption.SFP1 );
-                    this.TranceiverFCSpeedDecode( _hgController, SfpModuleOption.SFP1 );
+                    this.TransceiverSonetDecode(_hgController, SfpModuleOption.SFP1);
+                    this.TransceiverFCLinkLengthDecode( _hgController, SfpModuleOption.SFP1 );
+                    this.TransceiverFCTechDecode( _hgController, SfpModuleOption.SFP1 );
+                    this.TransceiverFCMediaDecode( _hgController, SfpModuleOption.SFP1 );
+                    this.TransceiverFCSpeedDecode( _hgController, SfpModuleOption.SFP1 );
                     _hgController.Sfp1Address = 11;
                     _sfp1Encoding = this.EncodingDecode( _hgController.Sfp1Data );
                     _hgController.Sfp1Address = 12;
@@ -164,11 +164,11 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
                     _sfp2ExtIdentifier = _hgController.Sfp2Data.ToString();
                     _hgController.Sfp2Address = 2;
                     _sfp2Connector = this.ConnectorDecode( _hgController.Sfp2Data );
-                    this.TranceiverSonetDecode( _hgController, SfpModuleOption.SFP2 );
-                    this.TranceiverFCLinkLengthDecode( _hgController, SfpModuleOption.SFP2 );
-                    this.TranceiverFCTechDecode( _hgController, SfpModuleOption.SFP2 );
-                    this.TranceiverFCMediaDecode( _hgController, SfpModuleOption.SFP2 );
-                    this.TranceiverFCSpeedDecode( _hgController, SfpModuleOption.SFP2 );
+                    this.TransceiverSonetDecode( _hgController, SfpModuleOption.SFP2 );
+                    this.TransceiverFCLinkLengthDecode( _hgController, SfpModuleOption.SFP2 );
+                    this.TransceiverFCTechDecode( _hgController, SfpModuleOption.SFP2 );
+                    this.TransceiverFCMediaDecode( _hgController, SfpModuleOption.SFP2 );
+                    this.TransceiverFCSpeedDecode( _hgController, SfpModuleOption.SFP2 );
                     _hgController.Sfp2Address = 11;
                     _sfp2Encoding = this.EncodingDecode( _hgController.Sfp2Data );
                     _hgController.Sfp2Address = 12;
@@ -585,7 +585,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Builds a list of the SONET codes found in bytes 4 and 5, joined with "; ". If no bit is
         /// set, the result is NA.
         /// </summary>
-        private void TranceiverSonetDecode( HgController c, SfpModuleOption which )
+        private void TransceiverSonetDecode( HgController c, SfpModuleOption which )
         {
             // Byte4, bits 0, 1 and 2
 
@@ -761,7 +761,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Decodes bits 7 to 4 of byte 7 into link-length names joined with "; ". If none are set,
         /// the result is NA.
         /// </summary>
-        private void TranceiverFCLinkLengthDecode( HgController c, SfpModuleOption which )
+        private void TransceiverFCLinkLengthDecode( HgController c, SfpModuleOption which )
         {
             // Byte 7, bits 7, 6, 5 and 4
 
@@ -848,7 +848,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Decodes bits 1 and 0 of byte 7 and bits 7 to 4 of byte 8 into technology names. The text
         /// "Longwave laser" can appear for a bit in either byte.
         /// </summary>
-        private void TranceiverFCTechDecode( HgController c, SfpModuleOption which )
+        private void TransceiverFCTechDecode( HgController c, SfpModuleOption which )
         {
             if ( which == SfpModuleOption.SFP1 )
             {
@@ -970,7 +970,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Decodes the media bits of byte 9. Bit 1 is not tested here. If none of the tested bits
         /// are set, the result is NA.
         /// </summary>
-        private void TranceiverFCMediaDecode( HgController c, SfpModuleOption which )
+        private void TransceiverFCMediaDecode( HgController c, SfpModuleOption which )
         {
             if ( which == SfpModuleOption.SFP1 )
             {
@@ -1103,7 +1103,7 @@ namespace Agilent.BasebandStudio.N5103.HardwareSystem
         /// Decodes bits 4, 2 and 0 of byte 10 into speeds, fastest first. If none are set, the
         /// result is NA.
         /// </summary>
-        private void TranceiverFCSpeedDecode( HgController c, SfpModuleOption which )
+        private void TransceiverFCSpeedDecode( HgController c, SfpModuleOption which )
         {
             if ( which == SfpModuleOption.SFP1 )
             {
