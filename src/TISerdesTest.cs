@@ -1,9 +1,7 @@
 using System;
 namespace Agilent.BasebandStudio.N5103.HardwareSystem
 {
-    internal
-            // This is internal
-            class TISerdesTest
+    internal class TISerdesTest
     {
         const UInt16 ModeSelectControl = 192;
         const UInt16 LossOfSignalControl = 193;
